@@ -115,6 +115,8 @@ public class GameScene
         var terms = new GameObject("TermMaker").AddComponent<TermMaker>();
         terms.PortPart = new GameObject("PortPart");
         terms.LandPart = new GameObject("LandPart");
+        terms.PortPart.SetActive(false);
+        terms.LandPart.SetActive(false);
         terms.QuitDialog = new GameObject("QuitDialog");
         new GameObject("Link").AddComponent<OpenURLOnTerm>();
         return terms;

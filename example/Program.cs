@@ -18,9 +18,10 @@ Print("tap drum: effect playing", game.effects.clip.name + " " + game.effects.is
 Engine.Wait(1);
 Print("drum slid in to", game.drum.transform.position);
 GameScene.Tap(game.drum.target);
-Print("tap drum again: rot", game.drum.GetComponent<Animator>().GetBool("rot"));
+var drum = game.drum.GetComponent<Animator>();
+Print("tap drum again: rot", drum.GetBool("rot"));
 Engine.Wait(5);
-Print("5 s later drum at", game.drum.transform.position + ", rot " + game.drum.GetComponent<Animator>().GetBool("rot"));
+Print("5 s later drum at", game.drum.transform.position + ", rot " + drum.GetBool("rot"));
 
 GameScene.Tap(GameScene.giftAt);
 Engine.Wait(1);

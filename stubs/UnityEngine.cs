@@ -220,7 +220,7 @@ namespace UnityEngine
         public float radius;
 
         internal override bool Touches(Vector2 point, float r) =>
-            Vector3.Distance(new Vector3(point.x, point.y, 0), new Vector3(transform.position.x, transform.position.y, 0)) <= radius + r;
+            Vector3.Distance(point, new Vector3(transform.position.x, transform.position.y, 0)) <= radius + r;
     }
 
     public static class Physics2D

@@ -95,6 +95,7 @@ namespace UnityEngine
         internal bool awake, started;
 
         public void StartCoroutine(IEnumerator routine) => Engine.Run(routine);
+        public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.routine == routine);
     }
 
     public record struct Vector3(float x, float y, float z)
@@ -271,7 +272,7 @@ namespace UnityEngine
         // The scene's live objects, in the order they were made.
         public static readonly List<GameObject> objects = new();
         internal static readonly List<MonoBehaviour> behaviours = new();
-        private static readonly List<(IEnumerator routine, double due)> routines = new();
+        internal static readonly List<(IEnumerator routine, double due)> routines = new();
         private static double now;
 
         /// <summary>One frame of 1/60 s: Awake, Start, Update, then the coroutines that are due.</summary>

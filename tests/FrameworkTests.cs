@@ -52,11 +52,11 @@ public class FrameworkTests
 
     class Item : DraggableItem
     {
-        public bool finished;
+        public int finished;
         public override void prepare() { }
         public override void startdrag() { }
         public override void onDragging() { }
-        public override void finishdrag() => finished = true;
+        public override void finishdrag() => finished++;
     }
 
     [Fact]
@@ -119,12 +119,20 @@ public class FrameworkTests
         GameScene.Touch(new Vector2(8, 9), TouchPhase.Ended);
         Engine.Wait(0.2f);
         Assert.NotEqual(new Vector3(5, 5, 0), item.transform.position);
-        Assert.False(item.finished);
-        Engine.Wait(1);
+        Assert.Equal(0, item.finished);
+
+        // Grabbed again mid-glide: the old glide lets go of it.
+        GameScene.Touch(item.transform.position, TouchPhase.Began);
+        for (int i = 0; i < 60; i++)
+            GameScene.Touch(new Vector2(8, 9), TouchPhase.Moved);
+        Assert.Equal(new Vector3(8, 9, 0), item.transform.position);
+        Assert.Equal(0, item.finished);
+        GameScene.Touch(new Vector2(8, 9), TouchPhase.Ended);
+        Engine.Wait(2);
         Assert.Equal(new Vector3(5, 5, 0), item.transform.position);
         Assert.True(item.GetComponent<BoxCollider2D>().enabled);
         Assert.False(item.GetComponent<CircleCollider2D>().enabled);
-        Assert.True(item.finished);
+        Assert.Equal(1, item.finished);
     }
 
     [Fact]

@@ -12,6 +12,7 @@ namespace AlmeVik{
 		protected Vector3 originalPos;
 
 		private CircleCollider2D circleCol;
+		private IEnumerator glide;
 		
 		public abstract void prepare();
 
@@ -40,7 +41,9 @@ namespace AlmeVik{
 		public override void onPress()
 		{
 			// Swaps hit areas for the drag, so touch detection uses the circle instead of the box
-			// until the item is back home.
+			// until the item is back home. A grab mid-glide stops the glide.
+			if (glide != null)
+				StopCoroutine(glide);
 			chooseArea.enabled = false;
 			circleCol.enabled = true;
 
@@ -58,9 +61,7 @@ namespace AlmeVik{
 		//When user release
 		public override void onRelease()
 		{
-			// Releasing again before the item arrives starts a second glide running alongside the
-			// first.
-			StartCoroutine(goBack());
+			StartCoroutine(glide = goBack());
 		}
 
 		IEnumerator goBack()

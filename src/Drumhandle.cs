@@ -19,10 +19,6 @@ public class Drumhandle : ButtonOneClick
     private int state;
     public AudioClip clip;
 
-    public Drumhandle() : base()
-    {
-    }
-
     public override void prepare()
     {
         cabinet = GameObject.FindGameObjectWithTag("cabinet").GetComponent<CabinetContainer>();
@@ -65,19 +61,13 @@ public class Drumhandle : ButtonOneClick
     {
 
         AudioContainer.current.play(2);
-        TweenParms tweenParms = new TweenParms();
-        tweenParms.Prop("position", target);
-        tweenParms.Ease(EaseType.EaseInOutBack);
-        HOTween.To(transform, 1, tweenParms);
+        HOTween.To(transform, 1, new TweenParms().Prop("position", target).Ease(EaseType.EaseInOutBack));
 
     }
 
     public void AnimationOut()
     {
-        TweenParms tweenParms = new TweenParms();
-        tweenParms.Prop("position", origin);
-        tweenParms.Ease(EaseType.EaseInOutBack);
-        HOTween.To(transform, 1, tweenParms);
+        HOTween.To(transform, 1, new TweenParms().Prop("position", origin).Ease(EaseType.EaseInOutBack));
     }
 
     private IEnumerator getEnd()

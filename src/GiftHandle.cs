@@ -15,10 +15,6 @@ public class GiftHandle : ButtonOneClick
     private int state;
     public AudioClip clip;
 
-    public GiftHandle() : base()
-    {
-    }
-
     public override void prepare()
     {
         cabinet = GameObject.FindGameObjectWithTag("cabinet").GetComponent<CabinetContainer>();
@@ -78,19 +74,13 @@ public class GiftHandle : ButtonOneClick
     public void AnimationIn()
     {
         AudioContainer.current.play(2);
-        TweenParms tweenParms = new TweenParms();
-        tweenParms.Prop("position", target);
-        tweenParms.Ease(EaseType.EaseInOutBack);
-        HOTween.To(transform, 1, tweenParms);
+        HOTween.To(transform, 1, new TweenParms().Prop("position", target).Ease(EaseType.EaseInOutBack));
 
     }
 
     public void AnimationOut()
     {
-        TweenParms tweenParms = new TweenParms();
-        tweenParms.Prop("position", origin);
-        tweenParms.Ease(EaseType.EaseInOutBack);
-        HOTween.To(transform, 1, tweenParms);
+        HOTween.To(transform, 1, new TweenParms().Prop("position", origin).Ease(EaseType.EaseInOutBack));
     }
 
     private IEnumerator getEnd()

@@ -24,10 +24,10 @@ namespace AlmeVik{
 		void Start()
 		{
 			//Add listener
-			TouchHandle.instance.onTouchPress += new TouchHandle.TouchPress(_whenTouchPress);
-			TouchHandle.instance.onTouchHolding += new TouchHandle.TouchHolding(_whenTouchHold);
-			TouchHandle.instance.onTouchRelease += new TouchHandle.TouchRelease(_whenTouchRelease);
-			TouchHandle.instance.onTouchExecute += new TouchHandle.TouchExecute(_whenTouchExecute);
+			TouchHandle.instance.onTouchPress += _whenTouchPress;
+			TouchHandle.instance.onTouchHolding += _whenTouchHold;
+			TouchHandle.instance.onTouchRelease += _whenTouchRelease;
+			TouchHandle.instance.onTouchExecute += _whenTouchExecute;
 		}
 		
 		private void _whenTouchPress(GameObject go)

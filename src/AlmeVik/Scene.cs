@@ -50,9 +50,9 @@ namespace AlmeVik{
 		void Start()
 		{
 			//Add listener
-			SceneHandle.instance.requestAnimatedIn += new SceneHandle.AnimatedIn(_whenNeedAnimatedIn);
-			SceneHandle.instance.requestAnimatedOut += new SceneHandle.AnimatedOut(_whenNeedAnimatedOut);
-			SceneHandle.instance.requestBackButton += new SceneHandle.BackButton(_whenNeedBackButton);
+			SceneHandle.instance.requestAnimatedIn += _whenNeedAnimatedIn;
+			SceneHandle.instance.requestAnimatedOut += _whenNeedAnimatedOut;
+			SceneHandle.instance.requestBackButton += _whenNeedBackButton;
 
 			// Subscribes first, then hides itself; an override that keeps the object active must
 			// still subscribe this way.
